@@ -18,7 +18,6 @@ namespace spaceNameMain
         public static string _cNewCasinoLocation = "/app/reg/";
 
         const string _cDefaultAppDomain = "casino-host.example";
-        const string _cVersionsUrl = "https://download3.casino-host.example/SetupsNew";
         const string cCallbackObjectName = "callbackObj";
         public static string m_appName = System.Reflection.Assembly.GetExecutingAssembly().GetName().Name;
         public static ChromiumWebBrowser browser;
@@ -93,7 +92,7 @@ namespace spaceNameMain
                 m_remoteDebuggingPort = args[1];
             // The minute count in the query string changes the URL once a minute, so a cached
             // version.json is reused for at most about a minute.
-            var url = _cVersionsUrl + "/" + m_appName + "/" + p + ".json?" + (DateTime.Now.Ticks / TimeSpan.TicksPerMinute);
+            var url = _pf_SettingsHandler("get", "versionsURL", "") + "/" + m_appName + "/" + p + ".json?" + (DateTime.Now.Ticks / TimeSpan.TicksPerMinute);
 
             string jsStr = "";
             string lastVersion;
@@ -196,6 +195,7 @@ namespace spaceNameMain
             {
                 if(CallbackObjectForJs.bUseJavascript)
                 {
+                    startExitFunctionErrorTimer();
                     browser.GetMainFrame().EvaluateScriptAsync("window.desktopAppAPI.popUpExitGameModal()").ContinueWith(t1 =>
                     {
                         //if popup javascript function not found just exit
@@ -420,7 +420,7 @@ namespace spaceNameMain
             browser.RenderProcessMessageHandler = new MyRenderProcessMessageHandler();
             browser.JsDialogHandler = new MyJsDialogHandler();
             browser.MenuHandler = new MyCustomMenuHandler();
-            browser.RequestHandler = new MyContextHandler();
+            browser.RequestContext = new RequestContext(new MyRequestContextHandler());
             browser.Dock = DockStyle.Fill;
 
             _thisForm.Controls.Add(browser);

@@ -72,5 +72,16 @@ namespace DraroRo.Properties
                 this["mainURL"] = value;
             }
         }
+
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://download3.casino-host.example/SetupsNew")]
+        public string versionsURL
+        {
+            get
+            {
+                return ((string)(this["versionsURL"]));
+            }
+        }
     }
 }
