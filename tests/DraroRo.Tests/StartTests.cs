@@ -55,9 +55,12 @@ namespace DraroRo.Tests
             {
                 Assert.True(App.WaitFor(() => App.Log(dir).Contains("Error:"), 30000), "no error logged");
                 // The warning's window is captioned with the app name; Return presses its OK button.
-                var ok = Process.Start("xdotool", "search --sync --name ^DraroRo$ windowfocus --sync key Return");
-                ok.WaitForExit(30000);
-                Assert.True(process.WaitForExit(30000), "the program did not exit");
+                for (int i = 0; i < 30 && !process.HasExited; i++)
+                {
+                    Process.Start("xdotool", "search --onlyvisible --name ^DraroRo$ windowfocus key Return").WaitForExit();
+                    process.WaitForExit(1000);
+                }
+                Assert.True(process.HasExited, "the program did not exit");
             }
         }
 
