@@ -7,9 +7,7 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
-using CefSharp;
 using CefSharp.WinForms;
-using DraroRo;
 using spaceNameMain;
 using Xunit;
 

@@ -1,9 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Linq;
 using System.Windows.Forms;
-using CefSharp.WinForms;
 using Microsoft.Win32;
 using spaceNameMain;
 using Xunit;
