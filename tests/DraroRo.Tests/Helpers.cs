@@ -71,7 +71,7 @@ namespace DraroRo.Tests
             return condition();
         }
 
-        /// <summary>Runs the built exe under Mono from dir, with the README's config pointed at versionsUrl.</summary>
+        /// <summary>Runs the built exe under Mono from dir, with stubs/DraroRo.exe.config pointed at versionsUrl.</summary>
         public static Process RunExe(string dir, string versionsUrl)
         {
             string config = File.ReadAllText(Path.Combine(Bin, "../../../../../stubs/DraroRo.exe.config"));
