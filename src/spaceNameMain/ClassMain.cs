@@ -156,11 +156,19 @@ namespace spaceNameMain
                     Log("start uninstall sumulator process", LogType.Info);
                     System.Threading.Timer timer = null;
                     // The one-second one-shot timer runs removal on a thread-pool thread, off the
-                    // UI thread. Each callback disposes its own timer.
+                    // UI thread, so a failed step is logged there. Each callback disposes its own
+                    // timer.
                     timer = new System.Threading.Timer((obj) =>
                     {
                         Log("start uninstall sumulator process", LogType.Info);
-                        simulateUninstaller();                       
+                        try
+                        {
+                            simulateUninstaller();
+                        }
+                        catch (Exception ex)
+                        {
+                            ClassMain.Log(ex.Message, LogType.Error);
+                        }
                         timer.Dispose();
                     },
                     null, 1000, System.Threading.Timeout.Infinite);
@@ -382,9 +390,9 @@ namespace spaceNameMain
                 if(strNextURL.IndexOf("m_Lang=") == -1)
                     try
                     {
-                        var ss = "m_Lang=" + File.ReadAllText("Lang.txt");
+                        var ss = File.ReadAllText("Lang.txt").Trim();
                         if (ss.Length > 0)
-                            strNextURL += (strNextURL.IndexOf("?") == -1 ?  "?" : "&") + ss;
+                            strNextURL += (strNextURL.IndexOf("?") == -1 ?  "?" : "&") + "m_Lang=" + ss;
                     }
                     catch (Exception ex)
                     {
@@ -433,9 +441,10 @@ namespace spaceNameMain
             {
                 if (timerFrameLoadEnd != null)
                     timerFrameLoadEnd.Dispose();
-                timerFrameLoadEnd = new System.Threading.Timer((obj) =>
+                System.Threading.Timer timer = null;
+                timer = timerFrameLoadEnd = new System.Threading.Timer((obj) =>
                     {
-                        timerFrameLoadEnd.Dispose();
+                        timer.Dispose();
                         CallbackObjectForJs.bExitWithoutPrompt = false;
                         CallbackObjectForJs.bUseJavascript = true;
                         continueAfterAllFramesLoaded();

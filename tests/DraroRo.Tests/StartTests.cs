@@ -93,6 +93,31 @@ namespace DraroRo.Tests
         }
 
         [Fact]
+        public void AFailedRemovalStepIsLoggedAndTheAppKeepsRunning()
+        {
+            // DeleteSubKey refuses a key that holds subkeys, as it refuses one that a user without
+            // admin rights may not write.
+            const string key = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall\DraroRo";
+            var dir = App.NewFolder();
+            Directory.CreateDirectory(Path.Combine(dir, "DraroRo"));
+            File.WriteAllText(Path.Combine(dir, "DraroRo", "Uninstall.exe"), "");
+            Registry.LocalMachine.CreateSubKey(key + @"\Sub").Close();
+            Environment.SetEnvironmentVariable("ProgramFiles(x86)", dir);
+            try
+            {
+                using (App.Start(dir))
+                {
+                    Assert.True(App.WaitFor(() => App.Log(dir).Contains("Error:")), "the failure was not logged");
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("ProgramFiles(x86)", null);
+                Registry.LocalMachine.DeleteSubKeyTree(key);
+            }
+        }
+
+        [Fact]
         public void WithoutTracelogOnlyErrorsAreLogged()
         {
             var dir = App.NewFolder();
