@@ -7,7 +7,7 @@ using Xunit;
 
 namespace DraroRo.Tests
 {
-    /// <summary>Jobs 5-7: the page address, the browser's setup and what runs once the page is loaded.</summary>
+    /// <summary>The page address, the browser's setup and what runs once the page is loaded.</summary>
     public class BrowserTests
     {
         [Theory]

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace DraroRo.Tests
 {
-    /// <summary>Jobs 13-17: the handlers given to the browser, and the address check.</summary>
+    /// <summary>The handlers given to the browser, and the address check.</summary>
     public class HandlerTests
     {
         class MenuModel : IMenuModel

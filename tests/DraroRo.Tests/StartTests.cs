@@ -8,7 +8,7 @@ using Xunit;
 
 namespace DraroRo.Tests
 {
-    /// <summary>Jobs 1-3, 11 and 12: the start, the versions check, old install removal and the log.</summary>
+    /// <summary>The start, the versions check, old install removal and the log.</summary>
     public class StartTests
     {
         [Fact]

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace DraroRo.Tests
 {
-    /// <summary>Jobs 4 and 8-10: settings, closing the window, its placement and the page's callbacks.</summary>
+    /// <summary>Settings, closing the window, its placement and the page's callbacks.</summary>
     public class WindowTests
     {
         static readonly Properties.Settings Settings = Properties.Settings.Default;
