@@ -85,14 +85,14 @@ namespace spaceNameMain
         public void Start(string[] args)
         {
             var curVersion = System.Diagnostics.FileVersionInfo.GetVersionInfo(System.Reflection.Assembly.GetExecutingAssembly().Location).FileVersion;
-            string p = "version";
+            string versionFileName = "version";
 
             m_remoteDebuggingPort = string.Empty;
             if (args.Length == 2 && args[0] == "Debug")
                 m_remoteDebuggingPort = args[1];
             // The minute count in the query string changes the URL once a minute, so a cached
             // version.json is reused for at most about a minute.
-            var url = _pf_SettingsHandler("get", "versionsURL", "") + "/" + m_appName + "/" + p + ".json?" + (DateTime.Now.Ticks / TimeSpan.TicksPerMinute);
+            var url = _pf_SettingsHandler("get", "versionsURL", "") + "/" + m_appName + "/" + versionFileName + ".json?" + (DateTime.Now.Ticks / TimeSpan.TicksPerMinute);
 
             string jsStr = "";
             string lastVersion;
@@ -119,13 +119,13 @@ namespace spaceNameMain
             {
                 if (System.IO.File.Exists("NewVersionLauncher.exe"))
                 {
-                    System.Diagnostics.Process p1 = new System.Diagnostics.Process();
+                    System.Diagnostics.Process launcher = new System.Diagnostics.Process();
 
                     ProcessStartInfo info = new ProcessStartInfo("NewVersionLauncher.exe");
-                    info.Arguments = "update " + m_appName + " " + p;
-                    p1.StartInfo = info;
+                    info.Arguments = "update " + m_appName + " " + versionFileName;
+                    launcher.StartInfo = info;
 
-                    p1.Start();
+                    launcher.Start();
                 }
                 Environment.Exit(0);
                 return;
@@ -133,7 +133,6 @@ namespace spaceNameMain
 
             Log("\r\n****************** New Session ******************", LogType.Info);
             string strAppFullPath = string.Empty;
-            string curDir = System.IO.Directory.GetCurrentDirectory();
 
             Log("m_appName=" + m_appName, LogType.Info);
 
@@ -326,9 +325,9 @@ namespace spaceNameMain
             {
                 DirectoryInfo di = (DirectoryInfo)fsi;
 
-                foreach (FileSystemInfo dirInfo in di.GetFileSystemInfos())
+                foreach (FileSystemInfo childInfo in di.GetFileSystemInfos())
                 {
-                    DeleteFileSystemInfo(dirInfo);
+                    DeleteFileSystemInfo(childInfo);
                 }
             }
 
@@ -390,9 +389,9 @@ namespace spaceNameMain
                 if(strNextURL.IndexOf("m_Lang=") == -1)
                     try
                     {
-                        var ss = File.ReadAllText("Lang.txt").Trim();
-                        if (ss.Length > 0)
-                            strNextURL += (strNextURL.IndexOf("?") == -1 ?  "?" : "&") + "m_Lang=" + ss;
+                        var lang = File.ReadAllText("Lang.txt").Trim();
+                        if (lang.Length > 0)
+                            strNextURL += (strNextURL.IndexOf("?") == -1 ?  "?" : "&") + "m_Lang=" + lang;
                     }
                     catch (Exception ex)
                     {
